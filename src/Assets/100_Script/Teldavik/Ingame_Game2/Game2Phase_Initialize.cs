@@ -1,0 +1,104 @@
+using UnityEngine;
+using UnityEngine.Events;
+using Teldavik;
+using Teldavik.Ingame_Game2;
+
+namespace Teldavik
+{
+	namespace Ingame_Game2
+	{
+		public class Game2Phase_Initialize : GamePhase
+		{
+
+			//オーナー
+			private Game2 owner;
+
+			//実行制御
+			private bool doExec;
+			//終了通知
+			private UnityEngine.Events.UnityAction onEnd;
+
+			//動作
+			private bool execute;
+
+			//スクロール
+			private Game2Scroll scroll;
+			private float scrollX;
+
+
+			/// <summary>
+			/// 初期化
+			/// </summary>
+			public Game2Phase_Initialize()
+			{
+				execute = false;
+			}
+			/// <summary>
+			/// 終了通知を登録
+			/// </summary>
+			public void SetOnEnd(UnityAction _action)
+			{
+				onEnd = _action;
+			}
+			/// <summary>
+			/// オーナ登録
+			/// </summary>
+			public void SetOwner(GameBase _owner)
+			{
+				owner = _owner as Game2;
+			}
+			/// <summary>
+			/// 通知を受け取る
+			/// </summary>
+			public void NotifyChangePhase(Phase _phase)
+			{
+				if(_phase == Phase.Initialize){
+					Initialize();
+				}else if(doExec){
+					Terminate();
+				}
+			}
+			public void NotifyEvent(string _mes)
+			{
+			}
+			/// <summary>
+			/// 動作実行
+			/// </summary>
+			public void Execute()
+			{
+				if(!execute){
+					return;
+				}
+				Terminate();
+			}
+
+
+			/// <summary>
+			/// 初期化
+			/// </summary>
+			private void Initialize()
+			{
+				doExec = true;
+				execute = true;
+				//スクロール設定
+				scroll = owner.GetGame2Scroll();
+				scrollX = Game2Scroll.STARTPOSX;
+				scroll.scrollPosition.x = scrollX;
+				scroll.scrollPosition.y = Game2Scroll.STARTPOSY;
+			}
+			/// <summary>
+			/// 終了処理
+			/// </summary>
+			private void Terminate()
+			{
+				if(doExec){
+					doExec = false;
+					execute = false;
+					if(onEnd != null){
+						onEnd();
+					}
+				}
+			}
+		}
+	}
+}
