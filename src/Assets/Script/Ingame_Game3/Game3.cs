@@ -392,7 +392,7 @@ public class Game3 : GameBase
 
     public void SanaZakoHit()
     {
-        if (!IsSana)
+        if (!IsSana || sanaCount >= hitList.Length)
             return;
         else
         {
@@ -403,7 +403,7 @@ public class Game3 : GameBase
 
     public void SanaWitchHit()
     {
-        if (!IsSana)
+        if (!IsSana || sanaCount >= hitList.Length)
             return;
         else
         {
@@ -414,7 +414,7 @@ public class Game3 : GameBase
 
     public void SanaMissHit()
     {
-        if (!IsSana)
+        if (!IsSana || sanaCount >= hitList.Length)
             return;
         else
         {
@@ -634,6 +634,12 @@ public class Game3 : GameBase
     public void PlayerReset()
     {
         actor.transform.localPosition = Vector3.zero;
+    }
+
+    // エネミーリスト（[0]がボス）
+    public List<Game3Enemy> GetEnemyList()
+    {
+        return enemyList;
     }
 
     // ボスが生存しているか

@@ -72,7 +72,7 @@ public class ResultView : ViewBase
         base.StartView();
 
         // BGM再生
-        SingletonBehaviourBase<AudioManager>.Instance.PlayBGM(SingletonBehaviourBase<GameManager>.Instance.GetClearFlag() ? BGM.CLEAR : BGM.FAILED);
+        SingletonBehaviourBase<AudioManager>.Instance.PlayBGM(SingletonBehaviourBase<GameManager>.Instance.GetClearFlag() ? BGM.RESULT_GOOD : BGM.RESULT_FAIL);
         UpdateCampaignImageState();
 
         // リザルトの描画

@@ -81,7 +81,7 @@ public class TitleView : ViewBase
     {
         // サーバ宛URL
         string url = string.Empty;
-        if (SingletonBehaviourBase<GameManager>.Instance.GetGameServerType() == GameManager.ServerType.Local)
+        if (SingletonBehaviourBase<GameManager>.Instance.GetGameServerType() == GameManager.ServerType.Development)
         {
             url = "https://local.phase-server.example/api/phase?debug=1";
         }

@@ -59,7 +59,7 @@ public class FoxEventManager : SingletonBehaviourBase<FoxEventManager>
 	public void SetFoxEvent(FoxEventTag tag, String countString)
 	{
 		// イベント名とパラメータ
-		Galtavex.FoxEvent foxEvent = new Galtavex.FoxEvent(FoxEventTagStringList[(int)tag], (int)tag);
+		Galtavex.FoxEvent foxEvent = new Galtavex.FoxEvent(FoxEventTagStringList[(int)tag - 1], (int)tag);
 		// 必ずcounterというキーで指定して下さい
 		foxEvent.addParam("counter", countString);
 		// イベント送信

@@ -52,7 +52,7 @@ namespace Teldavik
 			/// </summary>
 			public void NotifyChangePhase(Phase _phase)
 			{
-				if(_phase == Phase.Initialize){
+				if(_phase == Phase.Game2_Initialize){
 					Initialize();
 				}else if(doExec){
 					Terminate();

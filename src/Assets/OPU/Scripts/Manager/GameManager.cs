@@ -110,9 +110,19 @@ public class GameManager : SingletonBehaviourBase<GameManager>
 
     public enum ServerType
     {
-        Develop = 0,
+        Development = 0,
         Staging,
         Product
+    }
+
+    // キャンペーンのフェーズ（GetGamePhase()の値）
+    public static class CampaignPhase
+    {
+        public const int NONE = 0;
+        public const int INITIAL = 1;
+        public const int OPENING = 2;
+        public const int FINISHED = 3;
+        public const int EXPIRED = 4;
     }
 
     #endregion 変数 class member.

@@ -1,0 +1,56 @@
+// Runs the game through the host, as a user types commands, and keeps what it prints.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public class Play
+{
+    public readonly List<string> Lines = new List<string>();
+    public readonly string DataDir;
+    public Host Host;
+
+    public Play(string dataDir = null)
+    {
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Launch();
+    }
+
+    // a new start of the program on the same saved data
+    public Play Launch()
+    {
+        Host = new Host(DataDir);
+        EngineLoop.Print = Lines.Add;
+        return this;
+    }
+
+    public Play Do(string commands)
+    {
+        foreach (string line in commands.Split('\n')) Host.Execute(line);
+        return this;
+    }
+
+    // what was printed since the given count of lines
+    public List<string> Since(int start)
+    {
+        return Lines.GetRange(start, Lines.Count - start);
+    }
+
+    public string Screen()
+    {
+        int start = Lines.Count;
+        Host.Show();
+        return string.Join("\n", Since(start));
+    }
+
+    public bool Printed(string line)
+    {
+        return Lines.Contains(line);
+    }
+
+    // logo, title, terms accepted: home
+    public Play ToHome()
+    {
+        return Do("wait 3\nclick StartButton\nclick TobToggle\nclick NotDataChangeToggle\nclick Tob1StartButton\nwait 0.5");
+    }
+}
