@@ -83,29 +83,29 @@ public static partial class Scene
     static void BuildGameManager(GameManager gm)
     {
         var root = gm.gameObject;
-        Set(gm, "timeUpGame2Obj", Obj("TimeUpGame2", root, false));
-        Set(gm, "timeUpGame3Obj", Obj("TimeUpGame3", root, false));
-        Set(gm, "failedObj", Obj("Failed", root, false));
-        Set(gm, "finishObj", Obj("Finish", root, false));
-        Set(gm, "goalObj", Obj("Goal", root, false));
-        Set(gm, "startCountDown", Obj("StartCountDown", root, false));
+        Set(gm, "timeUpGame2Obj", Img("TimeUpGame2", root, "UI_TimeUpGame2", false).gameObject);
+        Set(gm, "timeUpGame3Obj", Img("TimeUpGame3", root, "UI_TimeUpGame3", false).gameObject);
+        Set(gm, "failedObj", Img("Failed", root, "UI_Failed", false).gameObject);
+        Set(gm, "finishObj", Img("Finish", root, "UI_Finish", false).gameObject);
+        Set(gm, "goalObj", Img("Goal", root, "UI_Goal", false).gameObject);
+        Set(gm, "startCountDown", Img("StartCountDown", root, "UI_StartCountDown", false).gameObject);
 
         var menu = Obj("Menu", root, false);
         Set(gm, "menu_Contents", menu);
-        Set(gm, "menuInstructions", Fill(4, i => Obj("MenuInstruction" + i, menu)));
-        Set(gm, "menuTitles", Fill(4, i => Obj("MenuTitle" + i, menu)));
+        Set(gm, "menuInstructions", Fill(4, i => Img("MenuInstruction" + i, menu, "UI_Instruction" + i).gameObject));
+        Set(gm, "menuTitles", Fill(4, i => Img("MenuTitle" + i, menu, "UI_MenuTitle" + i).gameObject));
         Btn("MenuCloseButton", menu, gm.OnClickCloseButton);
         Set(gm, "menuButtonA", new[] { Obj("MenuButtonA0", menu), Btn("MenuHomeButton", menu, gm.OnClickHomeButton).gameObject });
         Set(gm, "menuButtonB", new[] { Obj("MenuButtonB0", menu), Btn("MenuRetryButton", menu, gm.OnClickRetryButton).gameObject });
 
         var time = Add<ActorDispTime>("DispTime", root, false);
         Set(time, "digits", Imgs("DispTimeDigit", time.gameObject, 4));
-        Set(time, "newRecord", Obj("DispTimeNewRecord", time.gameObject));
+        Set(time, "newRecord", Img("DispTimeNewRecord", time.gameObject, "UI_NewRecord").gameObject);
         Set(gm, "actorDispTime", time);
         var distance = Add<ActorDispDistance>("DispDistance", root, false);
         Set(distance, "digits", Imgs("DispDistanceDigit", distance.gameObject, 5));
         Set(distance, "units", Imgs("DispDistanceUnit", distance.gameObject, 3));
-        Set(distance, "newRecord", Obj("DispDistanceNewRecord", distance.gameObject));
+        Set(distance, "newRecord", Img("DispDistanceNewRecord", distance.gameObject, "UI_NewRecord").gameObject);
         Set(gm, "actorDispDistance", distance);
 
         Set(gm, "game1Prefabs", CharaPrefabs);

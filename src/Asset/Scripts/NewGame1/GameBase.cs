@@ -10,6 +10,8 @@ public class GameBase : MonoBehaviourBase
 
     public virtual void Destroy()
     {
+        // ゲーム中の演出表示を消す
+        GameManager.Instance.ResetAll();
         if (GameManager.Instance.Game == this)
         {
             GameManager.Instance.Game = null;

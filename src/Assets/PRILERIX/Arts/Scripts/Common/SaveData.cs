@@ -244,6 +244,7 @@ public class SaveData : SingletonBehaviourBase<SaveData>
         {
             HiScoreGame1 = score;
             HiScoreChara1 = (int)no;
+            HiScoreNew1 = 1;
             return true;
         }
         return false;
@@ -259,6 +260,7 @@ public class SaveData : SingletonBehaviourBase<SaveData>
         {
             HiScoreGame2 = score;
             HiScoreChara2 = (int)no;
+            HiScoreNew2 = 1;
             return true;
         }
         return false;
@@ -270,6 +272,7 @@ public class SaveData : SingletonBehaviourBase<SaveData>
         {
             HiScoreGame3 = score;
             HiScoreChara3 = (int)no;
+            HiScoreNew3 = 1;
             return true;
         }
         return false;
