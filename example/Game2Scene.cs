@@ -48,9 +48,9 @@ public static partial class Scene
         for (int c = 0; c < fields.Length; c++)
         {
             string name = Charas[c];
-            Set(game, fields[c], Fill(3, i => Effect("SpinEffect" + (i + 1) + "_" + name)));
+            Set(game, fields[c], Fill(3, i => Img("SpinEffect" + (i + 1) + "_" + name, Prefabs, "FX_Spin" + (i + 1)).gameObject));
         }
-        Set(game, "commonEffect", new[] { Effect("SpinEffect0"), Effect("MadokaCanon") });
+        Set(game, "commonEffect", new[] { Img("SpinEffect0", Prefabs, "FX_Spin0").gameObject, Img("MadokaCanon", Prefabs, "FX_MadokaCanon").gameObject });
 
         // 場外演出：山、海、宇宙 × 演出種別(0:通常 1:ハズレ 2:アタリ)
         Set(game, "eventPrefab2", Fill(3, i => Event("EventMountain" + i)));
@@ -65,7 +65,7 @@ public static partial class Scene
             Place(90f, 10f, 55f, 75f, 92f),
         };
         Set(game, "charaStrength", Each(11, 1f));
-        Set(game, "maximum", 600f);
+        Set(game, "maximum", 1000f);
         game.powerCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
         game.subPowerLevel = 2f;
         game.cameraChaseTime = 1.5f;

@@ -109,6 +109,7 @@ public class Host
         {
             if (!image.enabled) return null;
             line += " sprite=" + (image.sprite != null ? image.sprite.name : "-");
+            if (image.fillAmount < 1f) line += " fill=" + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
         }
         Text text = go.GetComponent<Text>();
         if (text != null) line += " text=\"" + text.text + "\"";
