@@ -54,3 +54,15 @@ public class Play
         return Do("wait 3\nclick StartButton\nclick TobToggle\nclick NotDataChangeToggle\nclick Tob1StartButton\nwait 0.5");
     }
 }
+
+public static class PlayServer
+{
+    // the title's server check, run as the title would, until its answer has been taken
+    public static Play CheckServer(this Play play)
+    {
+        TitleView title = (TitleView)System.Array.Find(Scene.Views, v => v.name == "TitleView");
+        title.StartCoroutine(title.CoCheckServerState());
+        UnityEngine.Networking.UnityWebRequest.WaitPending(10000);
+        return play.Do("wait 0.1");
+    }
+}
