@@ -23,6 +23,7 @@ public static partial class Scene
         var system = Obj("SystemManager", (Transform)null);
         Prefabs = Obj("Prefabs", (Transform)null, false);
         CharaPrefabs = Fill(11, i => Chara("Chara_" + Charas[i], Prefabs));
+        foreach (var prefab in CharaPrefabs) Add<AudioEvent>(prefab);
 
         // マネージャー
         var systemManager = Add<SystemManager>(system);

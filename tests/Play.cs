@@ -66,3 +66,17 @@ public static class PlayServer
         return play.Do("wait 0.1");
     }
 }
+
+public static class Scan
+{
+    // the first live component of a type in the running scene, as the engine would find it
+    public static T First<T>() where T : UnityEngine.Component
+    {
+        foreach (UnityEngine.GameObject go in UnityEngine.EngineLoop.AllObjects)
+        {
+            T found = go ? go.GetComponent<T>() : null;
+            if (found != null && go.activeInHierarchy) return found;
+        }
+        return null;
+    }
+}
