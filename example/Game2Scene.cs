@@ -66,7 +66,7 @@ public static partial class Scene
         };
         Set(game, "charaStrength", Each(11, 1f));
         Set(game, "maximum", 1000f);
-        game.powerCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+        game.powerCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.95f, 1f), new Keyframe(1f, 1f));
         game.subPowerLevel = 2f;
         game.cameraChaseTime = 1.5f;
         return view;

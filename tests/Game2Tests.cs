@@ -109,3 +109,26 @@ public class Game2Tests
         Assert.Equal(400039999, GameManager.Instance.GetGame2Score());
     }
 }
+
+public class Game2SpecialTests
+{
+    [Fact]
+    public void YachiyoReleasingAtFullPowerAndTheCentreAngleThrowsToTheTopScore()
+    {
+        var play = new Play().ToHome();
+        SaveData.Instance.SelectCharacterIndex = (int)CharaNo.YACHIYO;
+        play.Do("click Game2Button\nwait 5");
+        var game = (Game2)GameManager.Instance.Game;
+        for (int k = 0; k < 600; k++)
+        {
+            bool centreNext = k > 80 && System.Math.Abs(game.GetThrowAngle() + 1f / 60f - 0.5f) < 0.008f;
+            play.Do(centreNext ? "release" : string.Format("touch {0} {1}", (int)(375 + 250 * System.Math.Cos(k * System.Math.PI / 4)),
+                (int)(500 + 250 * System.Math.Sin(k * System.Math.PI / 4))));
+            play.Host.Wait(1f / 60f);
+            if (centreNext) break;
+        }
+        Assert.True(game.OkYachiyo);
+        play.Do("wait 8");
+        Assert.Equal(400039999, GameManager.Instance.GetGame2Score());
+    }
+}
