@@ -12,7 +12,7 @@ public class Play
 
     public Play(string dataDir = null)
     {
-        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        DataDir = dataDir ?? Path.Combine(AppContext.BaseDirectory, "saves", Guid.NewGuid().ToString("N"));
         Launch();
     }
 
