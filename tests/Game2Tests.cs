@@ -66,6 +66,7 @@ public class Game2Tests
         Assert.Contains("play mr_se_hammer_04", play.Lines);
         Assert.Contains("EventSpace", play.Screen());
         play.Do("wait 6");
+        var game = (Game2)GameManager.Instance.Game;
         int score = GameManager.Instance.GetGame2Score();
         Assert.Equal(4, score / 100000000);
         Assert.Contains("DispDistanceUnit2 sprite=UI_NumberFont2_13", play.Screen());
@@ -75,6 +76,12 @@ public class Game2Tests
         Assert.Contains("view ResultView", play.Lines);
         Assert.Contains("ClearDistance2Digit4 sprite=UI_NumberFont2_" + score / 10000 % 10, play.Screen());
         Assert.Equal(1, SaveData.Instance.EnableChara[(int)CharacterUnlockManager.UnlockType.Game2HighScore]);
+
+        // in the last angle band (60-90 degrees) the 5% cut shrinks from its lower bound up to none at 90
+        game.SetThrowAngle(1f);
+        float full = game.GetThrowPower();
+        game.SetThrowAngle(0.75f);
+        Assert.Equal(full * (1f - 0.05f * 0.75f), game.GetThrowPower(), 4);
     }
 
     [Fact]

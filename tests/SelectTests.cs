@@ -22,6 +22,9 @@ public class SelectTests
         play.Do("click SelectCloseButton");
         Assert.Contains("HomeChara_IROHA", play.Screen());
         Assert.DoesNotContain("SelectNew", play.Screen());
+        play.Do("click SelectButton");
+        Assert.Contains("SlotBack_IROHA\n          SelectBackIcon", play.Screen());
+        play.Do("click SelectCloseButton");
 
         play.Do("click SelectButton\nclick Select_FELICIA\nclick DecideButton");
         Assert.Contains("HomeChara_FELICIA", play.Screen());

@@ -103,6 +103,8 @@ public class SelectPanelController : MonoBehaviour
             onCloseCallback();
         }
 
+        currentSelectCharacterIndex = SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex;
+
         UpdateCharacterSelectIconParent(characterSelectIconObject, characterSelectImageObjects[currentSelectCharacterIndex]);
         UpdateCharacterSelectIconParent(characterSelectBackIconObject, characterSelectBackIconRootObjects[currentSelectCharacterIndex]);
     }

@@ -394,7 +394,7 @@ public class Game2 : GameBase
                 correction = (point == 0)
                     ? plaseData[point].uplimit
                     : plaseData[point].uplimit - plaseData[point - 1].uplimit;
-                minAngle = plaseData[point].uplimit - ((point > 0) ? plaseData[point - 1].uplimit : 0);
+                minAngle = (point > 0) ? plaseData[point - 1].uplimit : 0;
                 break;
             }
         }
