@@ -216,19 +216,19 @@ public class Game2 : GameBase
         game2Input.SetPowerFactor
             (charaStrength[SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex]);
 
-        switch (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex)
+        switch ((CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex)
         {
-            case 0: charaEffects = irohaEffect; break;
-            case 1: charaEffects = yachiyoEffect; break;
-            case 2: charaEffects = tsurunoEffect; break;
-            case 3: charaEffects = feliciaEffect; break;
-            case 4: charaEffects = sanaEffect; break;
-            case 5: charaEffects = madokaEffect; break;
-            case 6: charaEffects = homuraEffect; break;
-            case 7: charaEffects = sayakaEffect; break;
-            case 8: charaEffects = mamiEffect; break;
-            case 9: charaEffects = kyokoEffect; break;
-            case 10: charaEffects = senpaiEffect; break;
+            case CharaNo.IROHA: charaEffects = irohaEffect; break;
+            case CharaNo.YACHIYO: charaEffects = yachiyoEffect; break;
+            case CharaNo.TSURUNO: charaEffects = tsurunoEffect; break;
+            case CharaNo.FELICIA: charaEffects = feliciaEffect; break;
+            case CharaNo.SANA: charaEffects = sanaEffect; break;
+            case CharaNo.MADOKA: charaEffects = madokaEffect; break;
+            case CharaNo.HOMURA: charaEffects = homuraEffect; break;
+            case CharaNo.SAYAKA: charaEffects = sayakaEffect; break;
+            case CharaNo.MAMI: charaEffects = mamiEffect; break;
+            case CharaNo.KYOKO: charaEffects = kyokoEffect; break;
+            case CharaNo.SENPAI: charaEffects = senpaiEffect; break;
         }
 
         //終了フラグ
@@ -249,7 +249,7 @@ public class Game2 : GameBase
         SetAnime("stand", true, true);
 
         powerRange = -1;
-        PowerRanfeOld = -1;
+        powerRangeOld = -1;
         canonEffect = null;
         exEventType = -1;
 
@@ -359,8 +359,7 @@ public class Game2 : GameBase
         else
         {
             throwing = true;
-            GameObject temp = Instantiate(hammerPrefab) as GameObject;
-            hammerTransform = temp.transform;
+            hammerTransform = Instantiate(hammerPrefab).transform;
             hammerTransform.SetParent(transform.parent, false);
             hammerTransform.localPosition = Vector3.zero;
 
@@ -382,7 +381,7 @@ public class Game2 : GameBase
         float angle = throwAngle * 90f;
         float power = throwPower * 100f;
 
-        float correction = 0f;  //補正値? # 前の角度のパワー区分と比較して角度１度が占めるパワー区分幅
+        float bandAngleWidth = 0f;  //補正値? # 前の角度のパワー区分と比較して角度１度が占めるパワー区分幅
         float minAngle = 0f;    //角度最小値
 
         //パワー区分決定
@@ -391,7 +390,7 @@ public class Game2 : GameBase
 
             if (angle <= plaseData[point].uplimit)
             {
-                correction = (point == 0)
+                bandAngleWidth = (point == 0)
                     ? plaseData[point].uplimit
                     : plaseData[point].uplimit - plaseData[point - 1].uplimit;
                 minAngle = (point > 0) ? plaseData[point - 1].uplimit : 0;
@@ -410,7 +409,7 @@ public class Game2 : GameBase
         {
             float width = plaseData[point].ground - plaseData[point].miss;
             throwArea = 1;
-            throwDirection = (plaseData[point].uplimit - angle) / correction;
+            throwDirection = (plaseData[point].uplimit - angle) / bandAngleWidth;
             throwScore = (power - plaseData[point].miss) / width;
         }
         else if (power <= plaseData[point].mountain)
@@ -440,9 +439,9 @@ public class Game2 : GameBase
             }
             else
             {
-                float magnitude = (angle - minAngle) / (plaseData[point].uplimit - minAngle);
+                float angleRate = (angle - minAngle) / (plaseData[point].uplimit - minAngle);
 
-                throwScore -= throwScore * (1f - magnitude) * 0.05f;
+                throwScore -= throwScore * (1f - angleRate) * 0.05f;
             }
         }
 
@@ -490,7 +489,7 @@ public class Game2 : GameBase
             exEventType = 0;
             if (throwArea >= 2)
             {
-                if (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex == 3)
+                if (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex == (int)CharaNo.FELICIA)
                 {
                     if (throwArea == 4 && throwScore > 0.98f && throwAngle * 90f >= 88f)
                     {
@@ -526,7 +525,7 @@ public class Game2 : GameBase
         }
         else if (exEventType == 2)
         {
-            if (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex == 3 &&
+            if (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex == (int)CharaNo.FELICIA &&
                 throwArea == 4 && throwScore > 0.98f && throwAngle * 90f >= 88f)
             {
                 score = 39999;
@@ -552,15 +551,15 @@ public class Game2 : GameBase
     public float ConvertDistance(float _dist)
     {
         //最大飛距離は2.6km。
-        int t;
+        int gauge;
         if (!missThrow)
-            t = (int)((_dist / MAX_DISTANCE) * 999f);
+            gauge = (int)((_dist / MAX_DISTANCE) * 999f);
         else
-            t = (int)((_dist / MAX_DISTANCE) * 999f);
+            gauge = (int)((_dist / MAX_DISTANCE) * 999f);
 
-        if (t > 999)
-            t = 999;
-        return t / 999f;
+        if (gauge > 999)
+            gauge = 999;
+        return gauge / 999f;
     }
 
     public int CalcScore()
@@ -741,11 +740,11 @@ public class Game2 : GameBase
         GameObject obj = null;
 
         if (_area == 2)
-            obj = Instantiate(eventPrefab2[exEventType]) as GameObject;
+            obj = Instantiate(eventPrefab2[exEventType]);
         else if (_area == 3)
-            obj = Instantiate(eventPrefab3[exEventType]) as GameObject;
+            obj = Instantiate(eventPrefab3[exEventType]);
         else if (_area == 4)
-            obj = Instantiate(eventPrefab4[exEventType]) as GameObject;
+            obj = Instantiate(eventPrefab4[exEventType]);
 
         eventObject = obj;
         director = eventObject.GetComponentInChildren<PlayableDirector>();
@@ -867,7 +866,7 @@ public class Game2 : GameBase
     /// <summary>
     /// フェーズイベント通知
     /// </summary>
-    private void SendNotifyNotify(string _mes)
+    private void SendNotify(string _mes)
     {
         if (gamePhase == null)	return;
         for (int i = 0; i < gamePhase.Count; ++i)
@@ -1001,7 +1000,7 @@ public class Game2 : GameBase
         int i1 = (area == 0 ? 12 : 11);
         int i0 = (area == 2 ? 14 : 14);
 
-        if (hiscore == 0)
+        if (hiscore == SaveData.InitGame2HiScore)
         {
             SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[0], "UI_NumberFont_UB_" + 0);
             SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[1], "UI_NumberFont_UB_" + 0);
@@ -1038,11 +1037,11 @@ public class Game2 : GameBase
 
         if (_state > 0)
         {
-            obj = Instantiate(charaEffects[_state - 1]) as GameObject;
+            obj = Instantiate(charaEffects[_state - 1]);
         }
         else
         {
-            obj = Instantiate(commonEffect[0]) as GameObject;
+            obj = Instantiate(commonEffect[0]);
         }
 
         obj.transform.SetParent(playerGameObject.transform, false);
@@ -1053,7 +1052,7 @@ public class Game2 : GameBase
     GameObject canonEffect;
     public GameObject CreateMadoCanon()
     {
-        canonEffect = Instantiate(commonEffect[1]) as GameObject;
+        canonEffect = Instantiate(commonEffect[1]);
 
         canonEffect.transform.SetParent(playerGameObject.transform, false);
         return canonEffect;
@@ -1074,7 +1073,7 @@ public class Game2 : GameBase
     int lastScore;
 
 
-    int powerRange, PowerRanfeOld;
+    int powerRange, powerRangeOld;
 
 
 }

@@ -47,7 +47,7 @@ public class Game2Input : IGame2Input
 	//下げ気味コントローラーの値
 	private float subPowerLevel = 10.0f;
 
-	public int tuenType
+	public int turnType
 	{
 		get;
 		private set;
@@ -109,7 +109,7 @@ public class Game2Input : IGame2Input
 		addedforce = 0.0f;
 		powerLevel = 0.0f;
 		level = 0.0f;
-		tuenType = 0;
+		turnType = 0;
 		inputStart = false;
 		inputEnd = false;
 	}
@@ -179,18 +179,18 @@ public class Game2Input : IGame2Input
 		//前回の移動角度を記録
 		preDegree = degree;
 		//現在の移動角度を更新
-		degree = (float)Mathf.Atan2(delta.y,delta.x) * Mathf.Rad2Deg;
+		degree = Mathf.Atan2(delta.y,delta.x) * Mathf.Rad2Deg;
 
 		//前回と今回の移動量の外積で回転方向を計算
 		direction = preDelta.x * delta.y - preDelta.y * delta.x;
 		//スワイプ量から回転にしたときの力を計算
 		float rotForce = _delta.magnitude;
 
-		if(tuenType == 0){
+		if(turnType == 0){
 			//回転量の方向に倍率を乗算
 			addedforce = rotForce * ((direction > 0.0f)? 1.0f : ((direction < 0.0f)? -1.0f : 0.0f)) * owner.turnWeight;
 
-		}else if(tuenType == 1){
+		}else if(turnType == 1){
 			addedforce = direction * Mathf.Rad2Deg;
 		}
 		//角度を現在の角度に加算
@@ -209,11 +209,11 @@ public class Game2Input : IGame2Input
 		subPowerRate = own.subPowerRate;
 
 		//反発値
-		float rebondLevel = ((1.0f + (1.0f - powerFactor)));
+		float reboundLevel = ((1.0f + (1.0f - powerFactor)));
 		//減速値を足す
 		float subLevel = subPowerLevel*60*Time.deltaTime;
 		//レートを掛ける(パワー値によって変化)
-		subLevel = 1.0f + (subLevel * (1.0f - level*0.5f) * rebondLevel);
+		subLevel = 1.0f + (subLevel * (1.0f - level*0.5f) * reboundLevel);
 		//無回転速度を計算
 		inertia = ((addedforce < 0.0f) ? (-addedforce) : addedforce) * own.addforceRate * powerFactor;
 		//パワー値を算出

@@ -111,7 +111,7 @@ namespace Teldavik
 						firstMove = true;
 						//ハンマーアニメ開始
 						owner.SetAnime("hammer_spin",true,false);
-						if(timePass >= 2.0f && SaveData.Instance.SelectCharacterIndex == (int)SlotBase.CharaType.MADOKA)
+						if(timePass >= 2.0f && SaveData.Instance.SelectCharacterIndex == (int)CharaNo.SENPAI)
 						{
 							owner.OkSenpai = true;
 						}
@@ -119,7 +119,7 @@ namespace Teldavik
 				}else if(!timeup && timelimit > 0.0f)
 				{
 					//エフェクト変化
-					int state = ChangeEffect(owner.GetPowerLevel());
+					ChangeEffect(owner.GetPowerLevel());
 				}
 				if(timelimit <= 0.0f || timeup)
 				{
@@ -130,7 +130,7 @@ namespace Teldavik
 					}
 					if(powerLevel >= 0.01f)
 					{
-						if(powerLevel > 0.999f && throwAngle >= 0.49f && throwAngle <= 0.51f && SaveData.Instance.SelectCharacterIndex == (int)SlotBase.CharaType.YACHIYO)
+						if(powerLevel > 0.999f && throwAngle >= 0.49f && throwAngle <= 0.51f && SaveData.Instance.SelectCharacterIndex == (int)CharaNo.YACHIYO)
 						{
 							owner.OkYachiyo = true;
 							powerLevel = 1.0f;

@@ -159,8 +159,8 @@ namespace Teldavik
 				//重力
 				Velocity.y += -0.98f * owner.GRAVITY_RATE * Time.deltaTime;
 				//カメラ追従時間の8割を過ぎたらX方向の流れを開始
-				bool flag = passTime > owner.cameraChaseTime * 0.8f;
-				hammerOffsetX += -((flag)?1.0f:0.0f) * Time.deltaTime * 32.0f;
+				bool driftStarted = passTime > owner.cameraChaseTime * 0.8f;
+				hammerOffsetX += -((driftStarted)?1.0f:0.0f) * Time.deltaTime * 32.0f;
 
 				hammerPosition.x += Velocity.x;
 				hammerPosition.y += Velocity.y;
@@ -254,13 +254,13 @@ namespace Teldavik
 				//スコア計算
 				owner.SetLastScore(owner.CalcScore());
 				//マドカロケットかどうか
-				isMadoCanon = (SaveData.Instance.SelectCharacterIndex == (int)SlotBase.CharaType.MADOKA);
+				isMadoCanon = (SaveData.Instance.SelectCharacterIndex == (int)CharaNo.SENPAI);
 				//投げ演出するかどうかを判定
 				if(IsThrow()){
 					useThrow = true;
 					HammerSetup(true);
 					ThrowSetup();
-					((Component)hammerTransform).gameObject.SetActive(!isMadoCanon);
+					hammerTransform.gameObject.SetActive(!isMadoCanon);
 				}else{
 					useThrow = false;
 					HammerSetup(false);
@@ -282,10 +282,10 @@ namespace Teldavik
 					return;
 				}
 				//ハンマーの進行方向からハンマーの回転角度を算出
-				float rote = Mathf.Atan2(Velocity.y,-Velocity.x);
+				float radian = Mathf.Atan2(Velocity.y,-Velocity.x);
 				//ハンマーの向きをそのまま角度にあてはめればよい
 				//ただしラジアンなので度数法になるよう変換しなければならない
-				hammerAngle.z = -(Mathf.Rad2Deg * rote);
+				hammerAngle.z = -(Mathf.Rad2Deg * radian);
 				//算出された角度を反映
 				hammerTransform.localEulerAngles = hammerAngle;
 			}
@@ -316,7 +316,7 @@ namespace Teldavik
 				//ハンマーを取得
 				hammerTransform = owner.GetHammer();
 				//表示切替
-				((Component)hammerTransform).gameObject.SetActive(_dispSw);
+				hammerTransform.gameObject.SetActive(_dispSw);
 			}
 			/// <summary>
 			/// 投げ演出準備
@@ -341,12 +341,12 @@ namespace Teldavik
 				//初速の設定
 				Velocity = Vector3.zero;
 				//積み上げる値を計算
-				float rang = Mathf.Abs(Game2.ANGLE_HIGH - Game2.ANGLE_LOW);
+				float angleRange = Mathf.Abs(Game2.ANGLE_HIGH - Game2.ANGLE_LOW);
 				//0-1をそれぞれの角度にもっていく
-				float an = angle * rang + Game2.ANGLE_LOW;
-				Velocity.x = Mathf.Cos(Mathf.Deg2Rad * an) * (-power * owner.POWER_RATE);
-				Velocity.y = -Mathf.Sin(Mathf.Deg2Rad * an) * (-power * owner.POWER_RATE);
-				Debug.Log("angle:"+an);
+				float throwDeg = angle * angleRange + Game2.ANGLE_LOW;
+				Velocity.x = Mathf.Cos(Mathf.Deg2Rad * throwDeg) * (-power * owner.POWER_RATE);
+				Velocity.y = -Mathf.Sin(Mathf.Deg2Rad * throwDeg) * (-power * owner.POWER_RATE);
+				Debug.Log("angle:"+throwDeg);
 			}
 			/// <summary>
 			/// スクロールをクリア
@@ -362,20 +362,20 @@ namespace Teldavik
 			private bool IsThrow()
 			{
 				//投げ演出するかどうか
-				bool flag = false;
+				bool isThrow = false;
 				switch(throwArea)
 				{
 				case 1:
 				case 2:
-					flag = true;
+					isThrow = true;
 					break;
 				case 3:
-					flag = true;
+					isThrow = true;
 					break;
 				case 4:
 					break;
 				}
-				return flag;
+				return isThrow;
 			}
 			/// <summary>
 			/// イベントプレハブ設定

@@ -91,19 +91,19 @@ namespace Teldavik
 
 						//キャラクター解放
 						int index = SaveData.Instance.SelectCharacterIndex;
-						if(index == (int)SlotBase.CharaType.MOMONO)
+						if(index == (int)CharaNo.SAYAKA)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1ScoreShare);
 						}
-						if(index == (int)SlotBase.CharaType.KOYOMI)
+						if(index == (int)CharaNo.MAMI)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game2ScoreShare);
 						}
-						if(index == (int)SlotBase.CharaType.NICO)
+						if(index == (int)CharaNo.KYOKO)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game3ScoreShare);
 						}
-						if(index == (int)SlotBase.CharaType.SAKURA)
+						if(index == (int)CharaNo.MADOKA)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
 						}
@@ -149,7 +149,7 @@ namespace Teldavik
 
 				hammerTransform = owner.GetHammer();
 				//ハンマー隠す
-				((Component)hammerTransform).gameObject.SetActive(false);
+				hammerTransform.gameObject.SetActive(false);
 			}
 			private void SetStartPos()
 			{

@@ -156,10 +156,10 @@ public class Game2Phase_Throw : GamePhase {
 				isBlocking = true;
 				blockTime = 2f;
 				// ハードポイントの位置から最大飛行長を算出
-				float converd = owner.ConvertDistance( distance );
-				owner.CalcThrowLength( converd );
-				owner.InGroundScore( converd );
-				int calcscore = owner.CalcThrowLength( converd );
+				float converted = owner.ConvertDistance( distance );
+				owner.CalcThrowLength( converted );
+				owner.InGroundScore( converted );
+				int calcscore = owner.CalcThrowLength( converted );
 				SingletonBehaviourBase<GameManager>.Instance.SetGame2Score(calcscore);
 
 				owner.SetLastScore(calcscore);
@@ -210,7 +210,7 @@ public class Game2Phase_Throw : GamePhase {
 		preWait = owner.preWait;
 		isBlocking = false;
 
-		isMadoCanon = (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex == 10);
+		isMadoCanon = (SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex == (int)CharaNo.SENPAI);
 		hammerTransform.gameObject.SetActive(!isMadoCanon);
 	}
 
