@@ -220,12 +220,12 @@ public class Game3 : GameBase
             case 2: respownTables = respownTable3; break;
         }
 
-        int createType = SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex;
-        IsHomura = createType == (int)EnemyType.Homura && enemyType==2;
-        IsIroha= createType == (int)EnemyType.Iroha && enemyType==1;
-        IsKyoko= createType == (int)EnemyType.Kyoko && enemyType==0;
-        IsMadoka= createType == (int)EnemyType.Madoka && enemyType==2;
-        IsSana = createType == (int)EnemyType.Sana && enemyType == 1;
+        int charaIndex = SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex;
+        IsHomura = charaIndex == (int)EnemyType.Homura && enemyType==2;
+        IsIroha= charaIndex == (int)EnemyType.Iroha && enemyType==1;
+        IsKyoko= charaIndex == (int)EnemyType.Kyoko && enemyType==0;
+        IsMadoka= charaIndex == (int)EnemyType.Madoka && enemyType==2;
+        IsSana = charaIndex == (int)EnemyType.Sana && enemyType == 1;
         
 
         minionMax = 15;
@@ -233,17 +233,16 @@ public class Game3 : GameBase
         enemyList = new List<Game3Enemy>();
 
         //　ボスキャラを生成
-        GameObject wItchObject = Instantiate(witchPrefab[enemyType]);
-        wItchObject.transform.SetParent(this.transform.parent, false);
-        wItchObject.transform.localPosition = enemyPosition[0];
-        Game3Enemy wItchEnemy = wItchObject.GetComponent<Game3Enemy>();
-        wItchEnemy.Setowner(this);
-        LinkEnemy(wItchEnemy);
-        wItchEnemy.SetHp(WitchHitpoint[enemyType]);
+        GameObject witchObject = Instantiate(witchPrefab[enemyType]);
+        witchObject.transform.SetParent(this.transform.parent, false);
+        witchObject.transform.localPosition = enemyPosition[0];
+        Game3Enemy witchEnemy = witchObject.GetComponent<Game3Enemy>();
+        witchEnemy.Setowner(this);
+        LinkEnemy(witchEnemy);
+        witchEnemy.SetHp(WitchHitpoint[enemyType]);
         
 
         // ザコキャラを生成
-        UnityEngine.Vector3 worldPos = UnityEngine.Vector3.zero;
         for (int i = 1; i < minionMax; i++)
         {
             Game3Minion newMinion = CreateMinion();
@@ -322,26 +321,22 @@ public class Game3 : GameBase
     #region EXTRA_REAL
     public bool CheckExtraMadoka()
     {
-        bool madokaCheck = IsMadoka;
-        return madokaCheck;
+        return IsMadoka;
     }
 
     public bool CheckExtraHomura()
     {
-        bool homuraCheck = ((zakoKill == 0) && (GetWitchHpPer() <= 0.79f)) && IsHomura;
-        return homuraCheck;
+        return ((zakoKill == 0) && (GetWitchHpPer() <= 0.79f)) && IsHomura;
     }
 
     public bool CheckExtraIroha()
     {
-        bool irohaCheck = ((zakoKill >= 16) && (witchShot == 0)) && IsIroha;
-        return irohaCheck;
+        return ((zakoKill >= 16) && (witchShot == 0)) && IsIroha;
     }
 
     public bool CheckExtraKyoko()
     {
-        bool kyokoCheck = (zakoStock && (zakoKill >= 10) && (witchShot == 0)) && IsKyoko;
-        return kyokoCheck;
+        return (zakoStock && (zakoKill >= 10) && (witchShot == 0)) && IsKyoko;
     }
 
     public bool CheckExtraSana()
@@ -522,10 +517,10 @@ public class Game3 : GameBase
 
         // 位置のランダム化
         UnityEngine.Vector3 v;
-        float space = Random.value * 180f;
+        float angle = Random.value * 180f;
         float rnd = Random.value * 0.9f + 0.1f;
-        float x = UnityEngine.Mathf.Cos(space * Mathf.Deg2Rad) * 400 * rnd;
-        float y = UnityEngine.Mathf.Sin(space * Mathf.Deg2Rad) * 100 * rnd;
+        float x = UnityEngine.Mathf.Cos(angle * Mathf.Deg2Rad) * 400 * rnd;
+        float y = UnityEngine.Mathf.Sin(angle * Mathf.Deg2Rad) * 100 * rnd;
 
         v.x = x;
         v.y = -y - 160f;
@@ -664,8 +659,7 @@ public class Game3 : GameBase
     /// </summary>
     public bool IsArrowType()
     {
-        bool _sw = parameters[SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex].arrow;
-        return _sw;
+        return parameters[SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex].arrow;
     }
 
     /// <summary>
@@ -683,9 +677,9 @@ public class Game3 : GameBase
     /// </summary>
     public int AttackMultihit()
     {
-        int _hit = parameters[SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex].multi;
-        _hit = (_hit <= 0) ? 1 : _hit;
-        return _hit;
+        int multi = parameters[SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex].multi;
+        multi = (multi <= 0) ? 1 : multi;
+        return multi;
     }
 
     /// <summary>
@@ -818,7 +812,7 @@ public class Game3 : GameBase
         int hi = SingletonBehaviourBase<SaveData>.Instance.HiScoreGame3;
 
         // 最低スコアの場合描き換えない
-        if (hi == 5999)
+        if (hi == SaveData.InitGame3HiScore)
         {
             for (int i = 0; i < hiScore.Length; i++)
             {
@@ -922,7 +916,7 @@ public class Game3 : GameBase
     /// <summary>
     /// フェーズの状態遷移(通知するだけです)
     /// </summary>
-    void SendNotifyNotify(string _mes)
+    void SendNotify(string _mes)
     {
         if (gamePhase == null) return;
         for (int i = 0; i < gamePhase.Count; i++)

@@ -88,19 +88,19 @@ namespace Teldavik
 
 						//キャラクター解放
 						int index = SaveData.Instance.SelectCharacterIndex;
-						if(index == 7)
+						if(index == (int)CharaNo.SAYAKA)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1ScoreShare);
 						}
-						if(index == 8)
+						if(index == (int)CharaNo.MAMI)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game2ScoreShare);
 						}
-						if(index == 9)
+						if(index == (int)CharaNo.KYOKO)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game3ScoreShare);
 						}
-						if(index == 5)
+						if(index == (int)CharaNo.MADOKA)
 						{
 							CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
 						}

@@ -8,7 +8,7 @@ public class ActorEffect : MonoBehaviourBase
 	//--------------------------------------------------
 	public bool Loop;
 	private bool isSkeleton;
-	private int spines;
+	private int playingSpineCount;
 	[SerializeField]public Animator[] animator = new Animator[]{};
 	[SerializeField]public ParticleSystem[] particle = new ParticleSystem[]{};
 	[SerializeField]public SkeletonAnimation[] skeleton = new SkeletonAnimation[]{};
@@ -24,14 +24,14 @@ public class ActorEffect : MonoBehaviourBase
 	
 	void Start ()
 	{
-		spines = 0;
+		playingSpineCount = 0;
 		if(skeleton!=null)
 		{
 			for(int i=0; i<skeleton.Length; i++)
 			{
 				if(skeleton[i]!=null)
 				{
-					spines++;
+					playingSpineCount++;
 					skeleton[i].AnimationState.Complete += OnCompleteSpineAnim;
 				}
 			}
@@ -41,7 +41,7 @@ public class ActorEffect : MonoBehaviourBase
 	//spineアニメーション終了時の処理
 	void OnCompleteSpineAnim(Spine.TrackEntry trackEntry)
 	{
-		spines--;
+		playingSpineCount--;
 	}
 
 	void Update ()
@@ -69,7 +69,7 @@ public class ActorEffect : MonoBehaviourBase
 					}
 				}
 			}
-			if(spines>0) return;
+			if(playingSpineCount>0) return;
 		}
 		Destroy(this.gameObject);
 	}

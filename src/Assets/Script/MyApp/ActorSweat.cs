@@ -6,7 +6,7 @@ public class ActorSweat : MonoBehaviourBase
 	//フィールド
 	//--------------------------------------------------
 	[SerializeField]private GameObject[] sweats;//0～3
-	private int num;
+	private int dispCount;
 	
 	//--------------------------------------------------
 	//ゲッター/セッター
@@ -16,16 +16,16 @@ public class ActorSweat : MonoBehaviourBase
 		MyTransform.parent = trans;
 		MyTransform.localPosition = new Vector3(0, -50, 0);
 		MyTransform.localScale = Vector3.one;
-		num = -1;
+		dispCount = -1;
 		DispSweats(0);
 	}
 	
 	// 汗の数
 	public void DispSweats(int n)
 	{
-		if(num==n || n>sweats.Length) return;
+		if(dispCount==n || n>sweats.Length) return;
 		for (int i = 0; i < sweats.Length; i++) sweats[i].SetActive(i<n);
-		num = n;
+		dispCount = n;
 	}
 	
 

@@ -10,15 +10,15 @@ public class AudioEvent : MonoBehaviourBase {
 	//--------------------------------------------------
 	private void PLAY(string str)
 	{
-		SE index = (SE)Enum.Parse(typeof(SE), str);
-		AudioManager.Instance.PlaySE(index);
-		Debug.Log("PLAY:"+index);
+		SE se = (SE)Enum.Parse(typeof(SE), str);
+		AudioManager.Instance.PlaySE(se);
+		Debug.Log("PLAY:"+se);
 	}
 
 	private void STOP(string str)
 	{
-		SE index = (SE)Enum.Parse(typeof(SE), str);
-		AudioManager.Instance.StopSE(index);
-		Debug.Log("STOP:"+index);
+		SE se = (SE)Enum.Parse(typeof(SE), str);
+		AudioManager.Instance.StopSE(se);
+		Debug.Log("STOP:"+se);
 	}
 }

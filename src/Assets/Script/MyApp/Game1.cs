@@ -279,12 +279,12 @@ public class Game1 : GameBase
 				DispUI(false);
                 GameManager.Instance.SetGame1Score((int)(recordTimer*100));
                 CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1Clear);
-                if (recordTimer <= 9f) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1HighScore);
-                int i = SaveData.Instance.SelectCharacterIndex;
-                if (i == 7) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1ScoreShare);
-                if (i == 8) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game2ScoreShare);
-                if (i == 9) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game3ScoreShare);
-                if (i == 5) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
+                if (recordTimer <= CharacterUnlockManager.CharacterUnlockBorderScoreGame1) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1HighScore);
+                int charaIndex = SaveData.Instance.SelectCharacterIndex;
+                if (charaIndex == (int)CharaNo.SAYAKA) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1ScoreShare);
+                if (charaIndex == (int)CharaNo.MAMI) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game2ScoreShare);
+                if (charaIndex == (int)CharaNo.KYOKO) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game3ScoreShare);
+                if (charaIndex == (int)CharaNo.MADOKA) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
 
                 fieldPos = goalDist + 2000;
 				UpdateField();
@@ -338,11 +338,11 @@ public class Game1 : GameBase
 			case GameMode.OVER_RESULT1:
             if ((gameTimer -= Time.deltaTime) < 0.0f || InputManager.Instance.IsTouchDown)
             {
-                int i = SaveData.Instance.SelectCharacterIndex;
-                if (i == 7) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1ScoreShare);
-                if (i == 8) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game2ScoreShare);
-                if (i == 9) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game3ScoreShare);
-                if (i == 5) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
+                int charaIndex = SaveData.Instance.SelectCharacterIndex;
+                if (charaIndex == (int)CharaNo.SAYAKA) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game1ScoreShare);
+                if (charaIndex == (int)CharaNo.MAMI) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game2ScoreShare);
+                if (charaIndex == (int)CharaNo.KYOKO) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.Game3ScoreShare);
+                if (charaIndex == (int)CharaNo.MADOKA) CharacterUnlockManager.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
                 gameMode = GameMode.CHARA;
                 PopWindowManager.Instance.CheckOpenChara(CheckCharaCallBack2);
             }
@@ -464,9 +464,9 @@ public class Game1 : GameBase
 		gauge = (zoneSpeed - min) / (max - min);
 
 		// 走行速度更新
-		float min2 = runSpeedMin[SaveData.Instance.SelectCharacterIndex];
-		float max2 = runZone==RunZone.SPECIAL?runSpeedSpecial[SaveData.Instance.SelectCharacterIndex]:runSpeedMax[SaveData.Instance.SelectCharacterIndex];
-		float spd = runZone==RunZone.TUMBLE ? 0 : (isTurbo ? runSpeedTurbo[SaveData.Instance.SelectCharacterIndex] : (max2 - min2)) * gauge + min2;
+		float speedMin = runSpeedMin[SaveData.Instance.SelectCharacterIndex];
+		float speedMax = runZone==RunZone.SPECIAL?runSpeedSpecial[SaveData.Instance.SelectCharacterIndex]:runSpeedMax[SaveData.Instance.SelectCharacterIndex];
+		float spd = runZone==RunZone.TUMBLE ? 0 : (isTurbo ? runSpeedTurbo[SaveData.Instance.SelectCharacterIndex] : (speedMax - speedMin)) * gauge + speedMin;
 
 		runSpeed = Lerp(runSpeed, spd, RunLerpRate);
 	}
@@ -621,21 +621,21 @@ public class Game1 : GameBase
 	{
 		if(enemies==null) return;
 
-		float dist = 0;
+		float targetSpd = 0;
 		if(isGoal || runZone==RunZone.START)
 		{
-			dist=-9999f;
+			targetSpd=-9999f;
 		}
 		else
 		{
-			int n = 0;
+			int speedStep = 0;
 			if(runZone!=RunZone.TUMBLE)
 			{
-				n = (int)(8f*gauge)+1;
+				speedStep = (int)(8f*gauge)+1;
 			}
-			dist = enemyRunSpeed[enemyIndex*EnemyRunSpeedLength+n];
+			targetSpd = enemyRunSpeed[enemyIndex*EnemyRunSpeedLength+speedStep];
 		}
-		enemySpd = Lerp(enemySpd, dist, RunLerpRate);
+		enemySpd = Lerp(enemySpd, targetSpd, RunLerpRate);
 
 		if((enemyPos-=enemySpd*Time.deltaTime) < playerPos+enemyCatchDist)
 		{
@@ -725,19 +725,19 @@ public class Game1 : GameBase
 	{
 		if(meterPlus==null || meterPlusRed==null || meterMinus==null) return;
 
-		float dst = gameMode==GameMode.START?1f:0.5f;
+		float rate = gameMode==GameMode.START?1f:0.5f;
 
 		if(runZone==RunZone.TUMBLE)
 		{
-			meterPlus.fillAmount = Lerp(meterPlus.fillAmount, 0, dst);
-			meterPlusRed.fillAmount = Lerp(meterPlusRed.fillAmount, 0, dst);
-			meterMinus.fillAmount = Lerp(meterMinus.fillAmount, tumbleTimer/tumbleTime, dst);
+			meterPlus.fillAmount = Lerp(meterPlus.fillAmount, 0, rate);
+			meterPlusRed.fillAmount = Lerp(meterPlusRed.fillAmount, 0, rate);
+			meterMinus.fillAmount = Lerp(meterMinus.fillAmount, tumbleTimer/tumbleTime, rate);
 		}
 		else
 		{
-			meterPlus.fillAmount = Lerp(meterPlus.fillAmount, gauge, dst);
-			meterPlusRed.fillAmount = Lerp(meterPlusRed.fillAmount, gauge, dst);
-			meterMinus.fillAmount = Lerp(meterMinus.fillAmount, 0, dst);
+			meterPlus.fillAmount = Lerp(meterPlus.fillAmount, gauge, rate);
+			meterPlusRed.fillAmount = Lerp(meterPlusRed.fillAmount, gauge, rate);
+			meterMinus.fillAmount = Lerp(meterMinus.fillAmount, 0, rate);
 		}
 	}
 
@@ -763,8 +763,8 @@ public class Game1 : GameBase
 		if(hiScore==null || myScore==null) return;
 
 		// ハイスコア
-		int n1 = SaveData.Instance.HiScoreGame1;
-		if(n1==5999)
+		int hiScoreValue = SaveData.Instance.HiScoreGame1;
+		if(hiScoreValue==SaveData.InitGame1HiScore)
 		{
 			for(int i=0; i<hiScore.Length; i++)
 			{
@@ -775,17 +775,17 @@ public class Game1 : GameBase
 		{
 			for(int i=0; i<hiScore.Length; i++)
 			{
-				SpriteManager.Instance.SetNumberImage(hiScore[i],"UI_NumberFont_"+n1%10);
-				n1 /= 10;
+				SpriteManager.Instance.SetNumberImage(hiScore[i],"UI_NumberFont_"+hiScoreValue%10);
+				hiScoreValue /= 10;
 			}
 		}
 
         // 記録
-        int n2 = (int)(recordTimer * 100);
+        int recordValue = (int)(recordTimer * 100);
 		for(int i=0; i<myScore.Length; i++)
 		{
-			SpriteManager.Instance.SetNumberImage(myScore[i],"UI_NumberFont_"+n2%10);
-			n2 /= 10;
+			SpriteManager.Instance.SetNumberImage(myScore[i],"UI_NumberFont_"+recordValue%10);
+			recordValue /= 10;
 		}
 	}
 

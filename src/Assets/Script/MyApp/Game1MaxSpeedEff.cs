@@ -22,8 +22,6 @@ public class Game1MaxSpeedEff : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        Vector2 fillAmount = new Vector2
-            (imageGuagePlus.fillAmount * size[0] + 10, ImageMaxSpeedGuagePlus.rectTransform.sizeDelta.y);
-        ImageMaxSpeedGuagePlus.rectTransform.sizeDelta = fillAmount;
+        ImageMaxSpeedGuagePlus.rectTransform.sizeDelta = new Vector2(imageGuagePlus.fillAmount * size[0] + 10, ImageMaxSpeedGuagePlus.rectTransform.sizeDelta.y);
     }
 }
