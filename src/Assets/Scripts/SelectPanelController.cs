@@ -149,7 +149,7 @@ public class SelectPanelController : MonoBehaviour
 
     void ResetNewButtonState()
     {
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < (int)CharaNo.MAX; i++)
         {
             SingletonBehaviourBase<SaveData>.Instance.IsNewChara[i] = 0;
         }
@@ -188,13 +188,13 @@ public class SelectPanelController : MonoBehaviour
         SingletonBehaviourBase<CharacterUnlockManager>.Instance.SetUnlockFlag(CharacterUnlockManager.UnlockType.GoldenShare);
 
         // ゴールド解除
-        if (SingletonBehaviourBase<SaveData>.Instance.UnlockDialogAlreadyDisplay[10] == 0)
+        if (SingletonBehaviourBase<SaveData>.Instance.UnlockDialogAlreadyDisplay[(int)CharacterUnlockManager.UnlockType.GoldenShare] == 0)
         {
             // フラグを更新、セーブ
-            SingletonBehaviourBase<SaveData>.Instance.UnlockDialogAlreadyDisplay[10] = 1;
+            SingletonBehaviourBase<SaveData>.Instance.UnlockDialogAlreadyDisplay[(int)CharacterUnlockManager.UnlockType.GoldenShare] = 1;
             SingletonBehaviourBase<SaveData>.Instance.ExecSaveData();
 
-            SingletonBehaviourBase<PopWindowManager>.Instance.OpenCharacterUnlockDialog(10, () =>
+            SingletonBehaviourBase<PopWindowManager>.Instance.OpenCharacterUnlockDialog((int)CharacterUnlockManager.UnlockType.GoldenShare, () =>
             {
                 UpdatePanelButtonDisplay();
             });

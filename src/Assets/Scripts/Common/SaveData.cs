@@ -18,10 +18,10 @@ public class SaveData : SingletonBehaviourBase<SaveData>
     public int HiScoreNew2;             //  ゲーム２の最新のハイスコア
     public int HiScoreNew3;             //  ゲーム３の最新のハイスコア
     public bool IsSoundMute;            //  サウンドミュートのON/OFF
-    public int[] EnableChara = new int[ 11 ]; //  各キャラの解放状態
-    public int[] UnlockDialogAlreadyDisplay = new int[ 11 ];  //  各キャラの解放ダイアログ表示状態
+    public int[] EnableChara = new int[ (int)CharaNo.MAX ]; //  各キャラの解放状態
+    public int[] UnlockDialogAlreadyDisplay = new int[ (int)CharaNo.MAX ];  //  各キャラの解放ダイアログ表示状態
     public int SelectCharacterIndex;    //  最後に選択していたキャラクター
-    public int[] IsNewChara = new int[ 11 ];  //  各キャラの新規解放状態
+    public int[] IsNewChara = new int[ (int)CharaNo.MAX ];  //  各キャラの新規解放状態
     public bool AlreadyReadTob;
     public int Game1PlayCount;          //  ゲーム1のプレイ回数
     public int Game2PlayCount;          //  ゲーム2のプレイ回数
@@ -98,19 +98,19 @@ public class SaveData : SingletonBehaviourBase<SaveData>
             HiScoreGame3 = PlayerPrefs.GetInt( "HiScoreGame3" );
         }
 
-        HiScoreChara1 = -1;         //  ゲーム１のハイスコア時の選択キャラ
+        HiScoreChara1 = (int)CharaNo.NONE;         //  ゲーム１のハイスコア時の選択キャラ
         if( PlayerPrefs.HasKey( "HiScoreChara1" ) && !isReset )
         {
             HiScoreChara1 = PlayerPrefs.GetInt( "HiScoreChara1" );
         }
 
-        HiScoreChara2 = -1;         //  ゲーム２のハイスコア時の選択キャラ
+        HiScoreChara2 = (int)CharaNo.NONE;         //  ゲーム２のハイスコア時の選択キャラ
         if( PlayerPrefs.HasKey( "HiScoreChara2" ) && !isReset )
         {
             HiScoreChara2 = PlayerPrefs.GetInt( "HiScoreChara2" );
         }
 
-        HiScoreChara3 = -1;         //  ゲーム３のハイスコア時の選択キャラ
+        HiScoreChara3 = (int)CharaNo.NONE;         //  ゲーム３のハイスコア時の選択キャラ
         if( PlayerPrefs.HasKey( "HiScoreChara3" ) && !isReset )
         {
             HiScoreChara3 = PlayerPrefs.GetInt( "HiScoreChara3" );

@@ -584,12 +584,12 @@ public class GameManager : SingletonBehaviourBase<GameManager>
             // スポーンアニメをInstantiate
             if (prefab != null)
             {
-                GameObject   do_spawn_animation = GameObject.Instantiate(prefab) as GameObject;
-                if (do_spawn_animation != null)
+                GameObject   charaObj = GameObject.Instantiate(prefab);
+                if (charaObj != null)
                 {
-                    do_spawn_animation.transform.parent           = go.transform;
-                    do_spawn_animation.transform.localPosition    = Vector3.zero;
-                    do_spawn_animation.transform.localScale       = Vector3.one;
+                    charaObj.transform.parent           = go.transform;
+                    charaObj.transform.localPosition    = Vector3.zero;
+                    charaObj.transform.localScale       = Vector3.one;
                 }
                 if (actorChara != null)
                 {
@@ -600,42 +600,42 @@ public class GameManager : SingletonBehaviourBase<GameManager>
 
             if (withFX && prefabfx != null)
             {
-                GameObject   src_fx = GameObject.Instantiate(prefabfx) as GameObject;
-                if (src_fx != null)
+                GameObject   fxObj = GameObject.Instantiate(prefabfx);
+                if (fxObj != null)
                 {
-                    src_fx.transform.parent           = go.transform;
-                    src_fx.transform.localPosition    = Vector3.zero;
-                    src_fx.transform.localScale       = Vector3.one;
+                    fxObj.transform.parent           = go.transform;
+                    fxObj.transform.localPosition    = Vector3.zero;
+                    fxObj.transform.localScale       = Vector3.one;
                 }
                 if (actorChara != null)
                 {
-                    actorChara.SetEffectSpecial(src_fx);
+                    actorChara.SetEffectSpecial(fxObj);
                 }
 
-                src_fx = GameObject.Instantiate(game1fxRun1) as GameObject;
-                if (src_fx != null)
+                fxObj = GameObject.Instantiate(game1fxRun1);
+                if (fxObj != null)
                 {
-                    src_fx.transform.parent           = go.transform;
-                    src_fx.transform.localPosition    = Vector3.zero;
-                    src_fx.transform.localScale       = Vector3.one;
-                    src_fx.transform.localScale       = new Vector3 (100f, 100f, 100f);
+                    fxObj.transform.parent           = go.transform;
+                    fxObj.transform.localPosition    = Vector3.zero;
+                    fxObj.transform.localScale       = Vector3.one;
+                    fxObj.transform.localScale       = new Vector3 (100f, 100f, 100f);
                 }
                 if (actorChara != null)
                 {
-                    actorChara.SetEffectDash1(src_fx);
+                    actorChara.SetEffectDash1(fxObj);
                 }
 
-                src_fx = GameObject.Instantiate(game1fxRun2) as GameObject;
-                if (src_fx != null)
+                fxObj = GameObject.Instantiate(game1fxRun2);
+                if (fxObj != null)
                 {
-                    src_fx.transform.parent           = go.transform;
-                    src_fx.transform.localPosition    = Vector3.zero;
-                    src_fx.transform.localScale       = Vector3.one;
-                    src_fx.transform.localScale       = new Vector3 (100f, 100f, 100f);
+                    fxObj.transform.parent           = go.transform;
+                    fxObj.transform.localPosition    = Vector3.zero;
+                    fxObj.transform.localScale       = Vector3.one;
+                    fxObj.transform.localScale       = new Vector3 (100f, 100f, 100f);
                 }
                 if (actorChara != null)
                 {
-                    actorChara.SetEffectDash2(src_fx);
+                    actorChara.SetEffectDash2(fxObj);
                 }
             }
 

@@ -298,7 +298,7 @@ public class PopWindowManager : SingletonBehaviourBase<PopWindowManager>
 
     private void NextDialog()
     {
-        if (++checkIndex >= 11)
+        if (++checkIndex >= (int)CharaNo.MAX)
         {
             if (finishedCheckCallback != null)
             {

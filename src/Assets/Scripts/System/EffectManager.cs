@@ -23,12 +23,12 @@ public class EffectManager : SingletonBehaviourBase<EffectManager>
 		if (null == effectObj) {
 			return null;
 		}
-		Transform transform = effectObj.transform;
-		transform.parent = (parent == null) ? SingletonBehaviourBase<EffectManager>.Instance.EffectParent : parent;
+		Transform effectTransform = effectObj.transform;
+		effectTransform.parent = (parent == null) ? SingletonBehaviourBase<EffectManager>.Instance.EffectParent : parent;
 		// Transform設定
-		transform.localPosition = new Vector3(x, y, EffectZ);
+		effectTransform.localPosition = new Vector3(x, y, EffectZ);
 		// Scale設定
-		transform.localScale = new Vector3(1.0f, 1.0f,0f);
+		effectTransform.localScale = new Vector3(1.0f, 1.0f,0f);
 		// エフェクトタイマー設定
 		if (0 < timer) {
 			ActorEffect effect = effectObj.GetComponent<ActorEffect>();

@@ -161,17 +161,17 @@ public class HomeView : ViewBase
 
     private void UpdateCharacterSelectButtonNewImage()
     {
-        bool flag = false;
-        for (int i = 0; i < 11; i++)
+        bool hasNewCharacter = false;
+        for (int i = 0; i < (int)CharaNo.MAX; i++)
         {
             if (SaveData.Instance.IsNewChara[i] == 1)
             {
-                flag = true;
+                hasNewCharacter = true;
                 break;
             }
         }
 
-        if (flag)
+        if (hasNewCharacter)
         {
             selectCharacterNewImageObject.SetActive(true);
         }
@@ -267,8 +267,7 @@ public class HomeView : ViewBase
 
     public void OnClickMainBanner()
     {
-        string url = "market://details?id=com.example.app";
-        Application.OpenURL(url);
+        Application.OpenURL("market://details?id=com.example.app");
     }
 
     public void OnClickSpecialBanner()
@@ -310,7 +309,7 @@ public class HomeView : ViewBase
 
     private void UpdateHiScoreText()
     {
-        if (SaveData.Instance.HiScoreGame1 == 5999)
+        if (SaveData.Instance.HiScoreGame1 == SaveData.InitGame1HiScore)
         {
             for(int i = 0; i < baseScoreNumberImages1.Length; i++)
             {
@@ -330,7 +329,7 @@ public class HomeView : ViewBase
             SpriteManager.Instance.SetNumberImage(baseScoreNumberImages1[3], "UI_NumberFont_" + thousand);
         }
 
-        if (SaveData.Instance.HiScoreGame2 == 0)
+        if (SaveData.Instance.HiScoreGame2 == SaveData.InitGame2HiScore)
         {
             for (int i = 0; i < baseScoreNumberImages2.Length; i++)
             {
@@ -339,23 +338,23 @@ public class HomeView : ViewBase
         }
         else
         {
-            int app = SaveData.Instance.HiScoreGame2;
+            int hiScore = SaveData.Instance.HiScoreGame2;
 
-            int digit8 = app / 100000000;
-            int digit7 = app % 10;
-            int digit6 = (app / 10) % 10;
-            int digit5 = (app / 100) % 10;
-            int digit4 = (app / 1000) % 10;
-            int digit3 = (app / 10000) % 10;
-            digit8 -= digit8 > 0 ? 1 : 0;
+            int unitCount = hiScore / 100000000;
+            int one = hiScore % 10;
+            int ten = (hiScore / 10) % 10;
+            int hundred = (hiScore / 100) % 10;
+            int thousand = (hiScore / 1000) % 10;
+            int tenThousand = (hiScore / 10000) % 10;
+            unitCount -= unitCount > 0 ? 1 : 0;
 
-            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[3], "UI_NumberFont_" + digit7);
-            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[4], "UI_NumberFont_" + digit6);
-            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[5], "UI_NumberFont_" + digit5);
-            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[6], "UI_NumberFont_" + digit4);
-            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[7], "UI_NumberFont_" + digit3);
+            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[3], "UI_NumberFont_" + one);
+            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[4], "UI_NumberFont_" + ten);
+            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[5], "UI_NumberFont_" + hundred);
+            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[6], "UI_NumberFont_" + thousand);
+            SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[7], "UI_NumberFont_" + tenThousand);
 
-            if (digit8 < 1)
+            if (unitCount < 1)
             {
                 SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[0], "UI_NumberFont_12");
             }
@@ -364,7 +363,7 @@ public class HomeView : ViewBase
                 SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[0], "UI_NumberFont_11");
             }
 
-            if (digit8 < 2)
+            if (unitCount < 2)
             {
                 baseScoreNumberImages2[1].enabled = false;
             }
@@ -374,15 +373,15 @@ public class HomeView : ViewBase
                 SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[1], "UI_NumberFont_14");
             }
 
-            if (digit8 == 3)
+            if (unitCount == 3)
             {
                 SpriteManager.Instance.SetNumberImage(baseScoreNumberImages2[2], "UI_NumberFont_13");
             }
-            baseScoreNumberImages2[2].enabled = digit8 == 3;
-            baseScoreNumberImages2[7].enabled = digit8 == 3;
+            baseScoreNumberImages2[2].enabled = unitCount == 3;
+            baseScoreNumberImages2[7].enabled = unitCount == 3;
         }
 
-        if (SaveData.Instance.HiScoreGame3 == 5999)
+        if (SaveData.Instance.HiScoreGame3 == SaveData.InitGame3HiScore)
         {
             for (int i = 0; i < baseScoreNumberImages3.Length; i++)
             {
@@ -405,7 +404,7 @@ public class HomeView : ViewBase
 
     private void UpdateHiScoreCharacterImage()
     {
-        if (SaveData.Instance.HiScoreChara1 == -1)
+        if (SaveData.Instance.HiScoreChara1 == (int)CharaNo.NONE)
         {
             bestScoreCharacterObject1.SetActive(false);
         }
@@ -415,7 +414,7 @@ public class HomeView : ViewBase
             bestScoreCharacterImage1.sprite = bestScoreCharacterSprites[SaveData.Instance.HiScoreChara1];
         }
 
-        if (SaveData.Instance.HiScoreChara2 == -1)
+        if (SaveData.Instance.HiScoreChara2 == (int)CharaNo.NONE)
         {
             bestScoreCharacterObject2.SetActive(false);
         }
@@ -425,7 +424,7 @@ public class HomeView : ViewBase
             bestScoreCharacterImage2.sprite = bestScoreCharacterSprites[SaveData.Instance.HiScoreChara2];
         }
 
-        if (SaveData.Instance.HiScoreChara3 == -1)
+        if (SaveData.Instance.HiScoreChara3 == (int)CharaNo.NONE)
         {
             bestScoreCharacterObject3.SetActive(false);
         }

@@ -92,26 +92,26 @@ public class ResultView : ViewBase
 
     bool CheckNewRecord()
     {
-        bool ret = false;
+        bool isNewRecord = false;
 
         int score = 0;
         string gameName = SingletonBehaviourBase<GameManager>.Instance.GetGame();
         if (gameName == GameManager.GameViewName1)
         {
             score = SingletonBehaviourBase<GameManager>.Instance.GetGame1Score();
-            ret = SingletonBehaviourBase<SaveData>.Instance.IsNewRecordGame1(score, (CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex);
+            isNewRecord = SingletonBehaviourBase<SaveData>.Instance.IsNewRecordGame1(score, (CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex);
         }
         else if (gameName == GameManager.GameViewName2)
         {
             score = SingletonBehaviourBase<GameManager>.Instance.GetGame2Score();
-            ret = SingletonBehaviourBase<SaveData>.Instance.IsNewRecordGame2(score, (CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex);
+            isNewRecord = SingletonBehaviourBase<SaveData>.Instance.IsNewRecordGame2(score, (CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex);
         }
         else if (gameName == GameManager.GameViewName3)
         {
             score = SingletonBehaviourBase<GameManager>.Instance.GetGame3Score();
-            ret = SingletonBehaviourBase<SaveData>.Instance.IsNewRecordGame3(score, (CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex);
+            isNewRecord = SingletonBehaviourBase<SaveData>.Instance.IsNewRecordGame3(score, (CharaNo)SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex);
         }
-        return ret;
+        return isNewRecord;
     }
 
     void UpdateResultDisplay(string gameViewName,int characterType, bool isNewRecord,bool isClear)
@@ -168,10 +168,10 @@ public class ResultView : ViewBase
                     }
                     if (unitCount >= 2)
                     {
-                        int sixth = unitCount == 2 ? 14 : 13;
+                        int unitSpriteNo = unitCount == 2 ? 14 : 13;
                         clearDistanceImages[5].enabled = true;
                         SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(clearDistanceImages[5], "UI_NumberFont2_" + 11);
-                        SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(clearDistanceImages[4], "UI_NumberFont2_" + sixth);
+                        SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(clearDistanceImages[4], "UI_NumberFont2_" + unitSpriteNo);
                     }
                 }
                 else
@@ -199,7 +199,7 @@ public class ResultView : ViewBase
                 SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(clearSecImages[3], "UI_NumberFont2_" + fourth);
             }
 
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < (int)CharaNo.MAX; i++)
             {
                 if (characterType == i)
                 {
@@ -219,7 +219,7 @@ public class ResultView : ViewBase
             clearContainerRoot.SetActive(false);
             failedContainerRoot.SetActive(true);
             
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < (int)CharaNo.MAX; i++)
             {
                 if (characterType == i)
                 {
