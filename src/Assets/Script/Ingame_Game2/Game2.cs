@@ -991,14 +991,14 @@ public class Game2 : GameBase
         int area = hiscore / 100000000;
         area = (area > 0) ? area - 1 : area;
 
-        int i6 = hiscore % 10;
-        int i5 = hiscore / 10 % 10;
-        int i4 = hiscore / 100 % 10;
-        int i3 = hiscore / 1000 % 10;
-        int i2 = hiscore / 10000 % 10;
+        int one = hiscore % 10;
+        int ten = hiscore / 10 % 10;
+        int hundred = hiscore / 100 % 10;
+        int thousand = hiscore / 1000 % 10;
+        int tenThousand = hiscore / 10000 % 10;
 
-        int i1 = (area == 0 ? 12 : 11);
-        int i0 = (area == 2 ? 14 : 14);
+        int unitSpriteNo = (area == 0 ? 12 : 11);
+        int subUnitSpriteNo = (area == 2 ? 14 : 14);
 
         if (hiscore == SaveData.InitGame2HiScore)
         {
@@ -1015,14 +1015,14 @@ public class Game2 : GameBase
         }
         else
         {
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[0], "UI_NumberFont_" + i1);
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[1], "UI_NumberFont_" + i0);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[0], "UI_NumberFont_" + unitSpriteNo);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[1], "UI_NumberFont_" + subUnitSpriteNo);
             Digits[1].enabled = (area > 1) ? true : false;
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[2], "UI_NumberFont_" + i6);
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[3], "UI_NumberFont_" + i5);
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[4], "UI_NumberFont_" + i4);
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[5], "UI_NumberFont_" + i3);
-            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[6], "UI_NumberFont_" + i2);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[2], "UI_NumberFont_" + one);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[3], "UI_NumberFont_" + ten);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[4], "UI_NumberFont_" + hundred);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[5], "UI_NumberFont_" + thousand);
+            SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[6], "UI_NumberFont_" + tenThousand);
             SingletonBehaviourBase<SpriteManager>.Instance.SetNumberImage(Digits[7],
                 "UI_NumberFont_" + 13);
 
