@@ -203,10 +203,9 @@ public class Game2Input : IGame2Input
 	/// </summary>
 	public void CalcPowerLevel()
 	{
-		Game2 own = owner;
 		//下げ気味コントローラーを取得
-		subPowerLevel = own.subPowerLevel;
-		subPowerRate = own.subPowerRate;
+		subPowerLevel = owner.subPowerLevel;
+		subPowerRate = owner.subPowerRate;
 
 		//反発値
 		float reboundLevel = ((1.0f + (1.0f - powerFactor)));
@@ -215,7 +214,7 @@ public class Game2Input : IGame2Input
 		//レートを掛ける(パワー値によって変化)
 		subLevel = 1.0f + (subLevel * (1.0f - level*0.5f) * reboundLevel);
 		//無回転速度を計算
-		inertia = ((addedforce < 0.0f) ? (-addedforce) : addedforce) * own.addforceRate * powerFactor;
+		inertia = ((addedforce < 0.0f) ? (-addedforce) : addedforce) * owner.addforceRate * powerFactor;
 		//パワー値を算出
 		powerLevel = Mathf.Clamp(powerLevel + inertia * (1.0f - level * 0.6f) - subLevel,0.0f,maximumPower);
 		//慣性を使い終わった
@@ -223,8 +222,8 @@ public class Game2Input : IGame2Input
 		//レベルを算出
 		level = (powerLevel/maximumPower);
 		//カーブに合った速度を出す
-		level = own.powerCurve.Evaluate(level);
+		level = owner.powerCurve.Evaluate(level);
 		//デバック表示
-		own.SetDebugText("inertia:"+inertia.ToString()+"\nsub:"+subLevel.ToString()+"\nlevel:"+powerLevel.ToString());
+		owner.SetDebugText("inertia:"+inertia.ToString()+"\nsub:"+subLevel.ToString()+"\nlevel:"+powerLevel.ToString());
 	}
 }
