@@ -221,11 +221,11 @@ public class Game3 : GameBase
         }
 
         int charaIndex = SingletonBehaviourBase<SaveData>.Instance.SelectCharacterIndex;
-        IsHomura = charaIndex == (int)EnemyType.Homura && enemyType==2;
-        IsIroha= charaIndex == (int)EnemyType.Iroha && enemyType==1;
-        IsKyoko= charaIndex == (int)EnemyType.Kyoko && enemyType==0;
-        IsMadoka= charaIndex == (int)EnemyType.Madoka && enemyType==2;
-        IsSana = charaIndex == (int)EnemyType.Sana && enemyType == 1;
+        IsHomura = charaIndex == (int)CharaNo.HOMURA && enemyType==2;
+        IsIroha= charaIndex == (int)CharaNo.IROHA && enemyType==1;
+        IsKyoko= charaIndex == (int)CharaNo.KYOKO && enemyType==0;
+        IsMadoka= charaIndex == (int)CharaNo.MADOKA && enemyType==2;
+        IsSana = charaIndex == (int)CharaNo.SANA && enemyType == 1;
         
 
         minionMax = 15;
