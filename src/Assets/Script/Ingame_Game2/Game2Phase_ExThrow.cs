@@ -162,8 +162,10 @@ namespace Teldavik
 				bool driftStarted = passTime > owner.cameraChaseTime * 0.8f;
 				hammerOffsetX += -((driftStarted)?1.0f:0.0f) * Time.deltaTime * 32.0f;
 
-				hammerPosition.x += Velocity.x;
-				hammerPosition.y += Velocity.y;
+				// 速度は60fpsでの1フレームの移動量
+				Vector3 move = Velocity * (Time.deltaTime * 60.0f);
+				hammerPosition.x += move.x;
+				hammerPosition.y += move.y;
 
 				Vector3 localp = localPos;
 				//ハンマー高さは100で頭打ち
@@ -181,11 +183,11 @@ namespace Teldavik
 				hammerTransform.localPosition = localp;
 
 				//スクロールX座標
-				scrollX += -Velocity.x;
+				scrollX += -move.x;
 				//重力が付加された状態ではスクロールしない
 				if(Velocity.y >= 0.0f)
 				{
-					scrollY += -Velocity.y;
+					scrollY += -move.y;
 				}
 
 				scroll.scrollPosition.x = scrollX;
@@ -197,7 +199,7 @@ namespace Teldavik
 					scroll.scrollPosition.y = 0.0f;
 				}
 				//飛距離更新
-				distance += Velocity.x;
+				distance += move.x;
 
 				CalcHammerRotate();
 

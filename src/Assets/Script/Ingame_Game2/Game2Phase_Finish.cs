@@ -189,7 +189,7 @@ namespace Teldavik
 				//コールバック初期化
 				SingletonBehaviourBase<PopWindowManager>.Instance.ClearCallBack();
 				//タイマー設定
-				timer = 3.0f;
+				blockTimer = 3.0f;
 				//押しっぱなし防止
 				isBlocking = true;
 			}

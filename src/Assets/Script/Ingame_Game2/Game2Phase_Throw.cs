@@ -88,9 +88,11 @@ public class Game2Phase_Throw : GamePhase {
 
 		// 次のフレームでの位置を計算
 		Velocity.y += -0.98f * owner.GRAVITY_RATE * Time.deltaTime;
+		// 速度は60fpsでの1フレームの移動量
+		Vector3 move = Velocity * (Time.deltaTime * 60.0f);
 
-		hammerPosition.x += Velocity.x;
-		hammerPosition.y += Velocity.y;
+		hammerPosition.x += move.x;
+		hammerPosition.y += move.y;
 
 		// ハンマーの表示位置を調整
 		Vector3 v = localPos;
@@ -108,8 +110,8 @@ public class Game2Phase_Throw : GamePhase {
 		hammerTransform.localPosition = v;
 
 		// スクロール量を調整
-		scrollX += -Velocity.x;
-		scrollY += -Velocity.y;
+		scrollX += -move.x;
+		scrollY += -move.y;
 		scroll.scrollPosition.x = scrollX;
 		
 
@@ -120,7 +122,7 @@ public class Game2Phase_Throw : GamePhase {
 		}
 
 		// 飛んでいる距離の加算
-		distance += Velocity.x;
+		distance += move.x;
 
 		CalcHammerRotate();
 		if( hammerPosition.y <= Game2.GROUND_LEVEL ) {
