@@ -260,7 +260,7 @@ public class Game1 : GameBase
 			UpdateEnemy();
 			UpdateMob();
 			UpdateMeterArrow();
-			DisplayCaption(true);
+			DisplayCaption(gameMode==GameMode.RUN);
 			UpdateScore();
 			break;
 
