@@ -128,6 +128,7 @@ public class InputManager : SingletonBehaviourBase<InputManager>
     /// </summary>
     private void CalcTouch()
     {
+        bool wasTouchDown = isTouchDown;
         touchDelta = lastTouchPos;
         
         if (Application.isEditor)
@@ -161,7 +162,12 @@ public class InputManager : SingletonBehaviourBase<InputManager>
         {
             lastTouchPos = SystemManager.Instance.MainCamera.ScreenToWorldPoint(lastTouchPos);
 
-            touchDelta = lastTouchPos - touchDelta;
+            // 触れ始めのフレームは移動なし
+            touchDelta = wasTouchDown ? lastTouchPos - touchDelta : Vector2.zero;
+        }
+        else
+        {
+            touchDelta = Vector2.zero;
         }
         #endregion ドラッグ関連 pressed.
     }
