@@ -21,7 +21,7 @@ public class URLNetworkManager : SingletonBehaviourBase<URLNetworkManager>
 
     public IEnumerator GetParameterFromUrl(string url, Action<string, ResultCode> callback)
     {
-        UnityWebRequest request = UnityWebRequest.Get(url);
+        using UnityWebRequest request = UnityWebRequest.Get(url);
         request.timeout = timeout;
         yield return request.SendWebRequest();
 
