@@ -62,7 +62,7 @@ public class Host
         Toggle toggle = go ? go.GetComponent<Toggle>() : null;
         ButtonPressController press = go ? go.GetComponent<ButtonPressController>() : null;
         if (!go || !go.activeInHierarchy || Scene.MaskPanel.activeSelf || (button == null && toggle == null && press == null)
-            || (button != null && !button.interactable) || (toggle != null && !toggle.interactable))
+            || (go.GetComponent<Selectable>() is Selectable selectable && !selectable.interactable))
         {
             EngineLoop.Print("refused click " + name);
             return;
